@@ -1,0 +1,14 @@
+// Replacement for Umeng's Unity helper, which hands the analytics class to Umeng's Android SDK.
+// Android's Java side is not rebuilt, so the call is recorded like the Java calls.
+using UnityEngine;
+
+namespace UMGameAnalyticsLibForAndroid
+{
+    public class UMGameAnalyticsTool
+    {
+        public static void Init(AndroidJavaClass agent)
+        {
+            AndroidJavaObject.Record("UMGameAnalyticsTool", "Init", agent);
+        }
+    }
+}
