@@ -69,6 +69,7 @@ namespace UnityEngine
             keyDown = null;
             click = null;
             quit = false;
+            Time.time = 0;
             PlayerPrefs.DeleteAll();
             Resources.loaded.Clear();
             AndroidJavaObject.calls.Clear();
