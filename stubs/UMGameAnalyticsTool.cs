@@ -1,4 +1,4 @@
-// Replacement for Umeng's Unity helper, which hands the analytics class to Umeng's Android SDK.
+// Replacement for Umeng's Unity helper, which UmengController calls with Umeng's game agent class.
 // Android's Java side is not rebuilt, so the call is recorded like the Java calls.
 using UnityEngine;
 

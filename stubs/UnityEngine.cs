@@ -36,10 +36,10 @@ namespace UnityEngine
                 List<MonoBehaviour> live = Behaviours();
                 foreach (MonoBehaviour b in live)
                     if (b.Runs && !b.started) { b.started = true; b.Send("Start"); }
-                foreach (string message in new[] { "FixedUpdate", "Update", null, "OnGUI" })
-                    foreach (MonoBehaviour b in live)
-                        if (message == null) b.RunInvokes();
-                        else if (b.Runs && b.started) b.Send(message);
+                SendAll(live, "FixedUpdate");
+                SendAll(live, "Update");
+                live.ForEach(b => b.RunInvokes());
+                SendAll(live, "OnGUI");
                 keyDown = null;
                 click = null;
                 foreach (Object o in toDestroy)
@@ -48,6 +48,12 @@ namespace UnityEngine
                 toDestroy.Clear();
                 if (levelToLoad != null) Load();
             }
+        }
+
+        static void SendAll(List<MonoBehaviour> live, string message)
+        {
+            foreach (MonoBehaviour b in live)
+                if (b.Runs && b.started) b.Send(message);
         }
 
         // A GameObject that the host keeps outside the scene: not found, not updated, only instantiated
