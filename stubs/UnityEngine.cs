@@ -96,8 +96,7 @@ namespace UnityEngine
             loading = true;
             scenes[name]();
             loading = false;
-            foreach (GameObject g in scene.Skip(first).ToList())
-                if (g.activeSelf) g.components.OfType<MonoBehaviour>().ToList().ForEach(b => b.Wake());
+            scene.Skip(first).Where(g => g.active).ToList().ForEach(g => g.Wake());
         }
     }
 
@@ -120,7 +119,7 @@ namespace UnityEngine
             }
             clone.transform.position = position;
             clone.transform.rotation = rotation;
-            if (clone.active && !Host.loading) clone.components.OfType<MonoBehaviour>().ToList().ForEach(b => b.Wake());
+            if (clone.active && !Host.loading) clone.Wake();
             return clone;
         }
 
@@ -202,6 +201,11 @@ namespace UnityEngine
             foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().ToList())
                 if (value) b.Wake();
                 else if (b.awoken && b.enabled) b.Send("OnDisable");
+        }
+
+        internal void Wake()
+        {
+            components.OfType<MonoBehaviour>().ToList().ForEach(b => b.Wake());
         }
 
         public void SendMessage(string methodName, object value = null)
