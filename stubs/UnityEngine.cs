@@ -198,9 +198,9 @@ namespace UnityEngine
             if (active == value) return;
             active = value;
             if (Host.loading || !Host.scene.Contains(this)) return;
-            foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().ToList())
-                if (value) b.Wake();
-                else if (b.awoken && b.enabled) b.Send("OnDisable");
+            if (value) Wake();
+            else foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().ToList())
+                if (b.awoken && b.enabled) b.Send("OnDisable");
         }
 
         internal void Wake()
