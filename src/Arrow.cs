@@ -13,7 +13,7 @@ public class Arrow : MonoBehaviour {
 		man = GameObject.Find ("Player");
 		anX = -1 * disX;
 		anY = -1 * disY;
-		ro = (int)transform.eulerAngles.z;
+		ro = Mathf.RoundToInt(transform.eulerAngles.z);
 		if (transform.eulerAngles.z == 0) {//初始箭不动
 			rigidbody.isKinematic = true;
 		}

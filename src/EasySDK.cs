@@ -91,8 +91,9 @@ public class EasySDK : MonoBehaviour
     }
 
     bool isPause = true;
-    void OnApplicationPause()
+    void OnApplicationPause(bool pauseStatus)
     {
+        isPause = pauseStatus;
         if (isPause)
         {
             UmengController.onPause();
@@ -101,7 +102,6 @@ public class EasySDK : MonoBehaviour
         {
             UmengController.onResume(umengAppKey, UmengController.channel);
         }
-        isPause = !isPause;
     }
 
     void OnApplicationQuit()

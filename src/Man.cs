@@ -126,7 +126,7 @@ public class Man : MonoBehaviour {
 				rigidbody.velocity = new Vector3(-1*rigSpeed,rigidbody.velocity.y,0);
 			}
 			ManAn.Play("WL");
-			if(!audio.isPlaying){
+			if(!audio.isPlaying&& touchPlantform){
 				audio.Play();
 			}
 

@@ -11,8 +11,9 @@ public class SDKUtil {
         if (shareimg != null)
         {
             string shareimgFile = Application.dataPath + "/Plugins/Android/res/drawable-ldpi/shareimg.jpg";
+            byte[] png = shareimg.EncodeToPNG();// 先编码，编码失败时不留下空文件
             BinaryWriter bw = new BinaryWriter(new FileStream(shareimgFile, FileMode.Create));
-            bw.Write(shareimg.EncodeToPNG());
+            bw.Write(png);
             bw.Flush();
             bw.Close();
             Debug.Log("commit succuss");

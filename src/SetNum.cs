@@ -41,8 +41,7 @@ public class SetNum : MonoBehaviour {
         for (int i = 0; i < arrow.Length; i++)
         {
             br.arrowPos.Add(arrow[i].transform.position);
-            // The cast truncates the angle, so 89.9 degrees is stored as 89.
-            br.arrowRotation.Add((int)arrow[i].transform.rotation.eulerAngles.z);
+            br.arrowRotation.Add(Mathf.RoundToInt(arrow[i].transform.rotation.eulerAngles.z));
         }
     }
     // 获得砖块位置

@@ -333,7 +333,8 @@ namespace UnityEngine
 
         static float Wrap(float a)
         {
-            return (a % 360 + 360) % 360;
+            a %= 360;
+            return a < 0 ? a + 360 : a;
         }
     }
 
@@ -367,6 +368,11 @@ namespace UnityEngine
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 
         public override string ToString() { return "(" + x + ", " + y + ", " + z + ")"; }
+    }
+
+    public static class Mathf
+    {
+        public static int RoundToInt(float f) { return (int)Math.Round(f); }
     }
 
     // Kept as its Euler angles

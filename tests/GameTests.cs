@@ -221,9 +221,9 @@ public class GameTests
         Play.player.transform.position = Vector3.zero;
         GameObject prefab = ((MangeObj)Object.FindObjectOfType(typeof(MangeObj))).arrow;
         float[,] cases = { { 0, 0, 0.5f }, { 90, 2, 0.5f }, { 90, -2, 0 }, { 90, 2, 1.5f }, { 180, 0.5f, 2 }, { 180, 1.5f, 2 },
-            { 180, 0.5f, -2 }, { 270, -2, 0.5f }, { 270, 2, 0 } };
+            { 180, 0.5f, -2 }, { 270, -2, 0.5f }, { 270, 2, 0 }, { 89.99999f, 2, 0.5f } };
         Vector3[] shot = { Vector3.zero, new Vector3(-2, 0, 0), Vector3.zero, Vector3.zero, new Vector3(0, -4, 0), Vector3.zero,
-            Vector3.zero, new Vector3(2, 0, 0), Vector3.zero };
+            Vector3.zero, new Vector3(2, 0, 0), Vector3.zero, new Vector3(-2, 0, 0) };
         GameObject[] arrows = new GameObject[shot.Length];
         for (int i = 0; i < shot.Length; i++)
         {
