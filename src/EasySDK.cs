@@ -90,11 +90,9 @@ public class EasySDK : MonoBehaviour
         SocialSdkController.InitSocial(umengAppKey, shareTitle, shareContent, shareUrl, shareUseQQ, shareUseWeixin, shareUseWeibo);
     }
 
-    bool isPause = true;
     void OnApplicationPause(bool pauseStatus)
     {
-        isPause = pauseStatus;
-        if (isPause)
+        if (pauseStatus)
         {
             UmengController.onPause();
         }
