@@ -14,7 +14,7 @@ public class Man : MonoBehaviour {
 	bool leftAble = true;
 	bool rightAble = true;
 	bool onFloor;
-	bool touchPlantform;
+	bool touchPlatform;
 	float x;
 	float y;
 	float onY;
@@ -40,7 +40,7 @@ public class Man : MonoBehaviour {
 			GetPos(col.gameObject);
 			ManControl.jumping =false;
 			if(EnableJump(col.gameObject)){
-					touchPlantform=true;
+					touchPlatform=true;
 			}
 			rigidbody.velocity = Vector3.zero;
 		}
@@ -51,14 +51,14 @@ public class Man : MonoBehaviour {
 		if (col.gameObject.tag == "Brick") {
 			GetPos(col.gameObject);
 			if(EnableJump(col.gameObject)){
-				touchPlantform=true;
+				touchPlatform=true;
 			}
 		}
 	}
 	void OnCollisionExit(Collision col)
 	{
 		if (col.gameObject.tag == "Brick") {
-			touchPlantform=false;
+			touchPlatform=false;
 			leftAble=rightAble=true;
 		}
 	}
@@ -79,15 +79,15 @@ public class Man : MonoBehaviour {
 		this.enabled = false;
 	}
 	/// <summary>
-	/// jump和stoprJump是通过碰撞事件来改变touchPlantform的值来使其是否可以跳跃，decidemove是决定角色是否可以左右移动
+	/// jump和StopJump是通过碰撞事件来改变touchPlatform的值来使其是否可以跳跃，decidemove是决定角色是否可以左右移动
 	/// </summary>
 	public void Jump()
 	{
-		if (alive && touchPlantform && walkAble) 
+		if (alive && touchPlatform && walkAble) 
 		{
 			Debug.Log ("jump");
 			rigidbody.velocity =new Vector3(rigidbody.velocity.x,jumpForce,0);
-			touchPlantform =false;
+			touchPlatform =false;
 		}
 	}
 	public void StopJump()
@@ -109,7 +109,7 @@ public class Man : MonoBehaviour {
 				rigidbody.velocity = new Vector3(rigSpeed,rigidbody.velocity.y,0);
 			}
 			ManAn.Play("WR");
-			if(!audio.isPlaying&& touchPlantform){
+			if(!audio.isPlaying&& touchPlatform){
 				audio.Play();
 			}
 		}
@@ -126,7 +126,7 @@ public class Man : MonoBehaviour {
 				rigidbody.velocity = new Vector3(-1*rigSpeed,rigidbody.velocity.y,0);
 			}
 			ManAn.Play("WL");
-			if(!audio.isPlaying&& touchPlantform){
+			if(!audio.isPlaying&& touchPlatform){
 				audio.Play();
 			}
 
@@ -145,7 +145,7 @@ public class Man : MonoBehaviour {
 		ManSp.SetSprite("wr");
 		audio.Stop();
 	}
-	public void StopRiight()
+	public void StopRight()
 	{
 		if (MoveBrick.onMove) {
 			iTween.MoveTo(this.gameObject,iTween.Hash("x",transform.position.x+0.03f,"speed",speed,"easetype","easeOutQuad"));

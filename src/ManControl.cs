@@ -106,7 +106,7 @@ public class ManControl : MonoBehaviour {
 
                 if (GetPos(po1) == 1)
                 {
-                    Man._instance.StopRiight();
+                    Man._instance.StopRight();
                 }
 
                 if (GetPos(po1) == 2)
@@ -146,7 +146,7 @@ public class ManControl : MonoBehaviour {
 
                 if (GetPos(po1) == 1)
                 {
-                    Man._instance.StopRiight();
+                    Man._instance.StopRight();
                 }
 
                 if (GetPos(po1) == 2)
@@ -181,7 +181,7 @@ public class ManControl : MonoBehaviour {
 
                 if (GetPos(po2) == 1)
                 {
-                    Man._instance.StopRiight();
+                    Man._instance.StopRight();
                 }
 
                 if (GetPos(po2) == 2)

@@ -41,7 +41,7 @@ public class MangeObj : MonoBehaviour {
         PrepareBrick();
         PrepareMoveBrick();
         PrepareSaE();
-        PrepaerPlayer();
+        PreparePlayer();
     }
 
     void PrepareArrow()
@@ -90,7 +90,7 @@ public class MangeObj : MonoBehaviour {
         endPos.transform.position = br.endPos;
     }
 
-    void PrepaerPlayer()
+    void PreparePlayer()
     {
         player.transform.position = br.playerPos;
     }

@@ -3,10 +3,10 @@ using System.IO;
 
 public class SDKUtil {
 
-    static public void AndriodConfig(Texture2D shareimg, string umengAppKey, string weixinAppId, string weixinAppSecret, string qqAppId, string qqAppSecret, string orientationStr)
+    static public void AndroidConfig(Texture2D shareimg, string umengAppKey, string weixinAppId, string weixinAppSecret, string qqAppId, string qqAppSecret, string orientationStr)
     {
         string androidFile = Application.dataPath + "/Plugins/Android/AndroidManifest.xml";
-        saveFile(androidFile, readAndriodFile(androidFile, umengAppKey, weixinAppId, weixinAppSecret, qqAppId, qqAppSecret,orientationStr));
+        saveFile(androidFile, readAndroidFile(androidFile, umengAppKey, weixinAppId, weixinAppSecret, qqAppId, qqAppSecret,orientationStr));
 
         if (shareimg != null)
         {
@@ -30,7 +30,7 @@ public class SDKUtil {
         saveFile(iosFile, readIOSFile(iosFile, umengAppKey, weixinAppId, weixinAppSecret, qqAppId, qqAppSecret, shareTitle, shareUrl, adsMogoKey));
     }
 
-    static public string readAndriodFile(string path, string umengAppKey, string weixinAppId, string weixinAppSecret, string qqAppId, string qqAppSecret, string orientationStr)
+    static public string readAndroidFile(string path, string umengAppKey, string weixinAppId, string weixinAppSecret, string qqAppId, string qqAppSecret, string orientationStr)
     {
         StreamReader sr = File.OpenText(path);
         string text = string.Empty;

@@ -89,7 +89,7 @@ public class SdkTests
         string assets = CopyAssets();
         string manifest = assets + "/Plugins/Android/AndroidManifest.xml";
         foreach (string[] o in new[] { new[] { "LandscapeRight", "landscape" }, new[] { "AutoRotation", "landscape" }, new[] { "Portrait", "portrait" } })
-            Assert.Contains("android:screenOrientation=\"" + o[1] + "\"\n", SDKUtil.readAndriodFile(manifest, "k", "", "", "", "", o[0]));
+            Assert.Contains("android:screenOrientation=\"" + o[1] + "\"\n", SDKUtil.readAndroidFile(manifest, "k", "", "", "", "", o[0]));
 
         string ios = SDKUtil.readIOSFile(assets + "/Plugins/iOS/MyParameters.h", "", null, "s", "", "", "", "", "");
         Assert.Contains("NSString *umengAppKey = @\"YOUR_UMENG_APPKEY\";\n", ios);
@@ -99,7 +99,7 @@ public class SdkTests
         StringWriter errors = new StringWriter();
         TextWriter stderr = Console.Error;
         Console.SetError(errors);
-        try { SDKUtil.AndriodConfig(null, "k", "", "", "", "", "Portrait"); }
+        try { SDKUtil.AndroidConfig(null, "k", "", "", "", "", "Portrait"); }
         finally { Console.SetError(stderr); }
         Assert.Contains("EasySDK的shareimg", errors.ToString());
         Assert.Equal(0, new FileInfo(assets + "/Plugins/Android/res/drawable-ldpi/shareimg.jpg").Length);
