@@ -5,14 +5,14 @@ public class Arrow : MonoBehaviour {
 	GameObject man;
 	int ro;//记录旋转度
 	public float disX, disY;//箭和人的距离
-	float anX, anY;
+	float minX, minY;
 	float x,y;//箭和人的距离
 
 	void Start () {
 
 		man = GameObject.Find ("Player");
-		anX = -1 * disX;
-		anY = -1 * disY;
+		minX = -1 * disX;
+		minY = -1 * disY;
 		ro = Mathf.RoundToInt(transform.eulerAngles.z);
 		if (transform.eulerAngles.z == 0) {//初始箭不动
 			rigidbody.isKinematic = true;
@@ -54,13 +54,13 @@ public class Arrow : MonoBehaviour {
 		x = this.transform.position.x - man.transform.position.x;
 		y = this.transform.position.y - man.transform.position.y;
 
-		if (ro == 90 && anY < y && y < disY && x > 0) {
+		if (ro == 90 && minY < y && y < disY && x > 0) {
 			rigidbody.velocity=new Vector3(-0.5f*speed,0,0);
 		}
-		if(ro == 180 && anX < x && x < disX && y > 0){
+		if(ro == 180 && minX < x && x < disX && y > 0){
 			rigidbody.velocity=new Vector3(0,-1*speed,0);
 		}
-		if(ro == 270 && anY < y && y < disY && x < 0){
+		if(ro == 270 && minY < y && y < disY && x < 0){
 			rigidbody.velocity=new Vector3(0.5f*speed,0,0);
 		}
 

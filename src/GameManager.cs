@@ -75,19 +75,19 @@ public class GameManager : MonoBehaviour {
 	/// <summary>
 	/// 判断是否是十二关，是就不掉板了，改为打不到板不能过
 	/// </summary>
-	public void SetTw(GameObject obj){
+	public void SetTwelfth(GameObject obj){
 		if (levelNum == 12) {
-			GameObject mir = GameObject.Find("DropDown");
-			mir.SetActive(false);
+			GameObject dropDown = GameObject.Find("DropDown");
+			dropDown.SetActive(false);
 			obj.GetComponent<BoxCollider>().size =new Vector3(5,0.4f,1);
 
 		}
 	}
-	public void SetTir(){
+	public void SetThirteenth(){
 		if (levelNum == 13) {
-			GameObject[] a=GameObject.FindGameObjectsWithTag("Arrow");
-			for (int i = 0; i < a.Length; i++) {
-				a[i].GetComponent<Arrow>().enabled=false;
+			GameObject[] arrows=GameObject.FindGameObjectsWithTag("Arrow");
+			for (int i = 0; i < arrows.Length; i++) {
+				arrows[i].GetComponent<Arrow>().enabled=false;
 			}
 			Invoke("WriteNum",2*conTime);
 		}

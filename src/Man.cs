@@ -9,8 +9,8 @@ public class Man : MonoBehaviour {
 	public float speed;
 	public float jumpForce;
 	public float jumpDis;
-	tk2dSpriteAnimator ManAn;
-	tk2dSprite ManSp;
+	tk2dSpriteAnimator manAnimator;
+	tk2dSprite manSprite;
 	bool leftAble = true;
 	bool rightAble = true;
 	bool onFloor;
@@ -24,8 +24,8 @@ public class Man : MonoBehaviour {
 		walkAble = true;
 		_instance = this;
 		rigidbody.useGravity = true;
-		ManSp = this.gameObject.GetComponent<tk2dSprite> ();
-		ManAn = this.gameObject.GetComponent<tk2dSpriteAnimator> ();
+		manSprite = this.gameObject.GetComponent<tk2dSprite> ();
+		manAnimator = this.gameObject.GetComponent<tk2dSpriteAnimator> ();
 		alive = true;
 	}
 	
@@ -108,7 +108,7 @@ public class Man : MonoBehaviour {
 			} else {
 				rigidbody.velocity = new Vector3(rigSpeed,rigidbody.velocity.y,0);
 			}
-			ManAn.Play("WR");
+			manAnimator.Play("WR");
 			if(!audio.isPlaying&& touchPlatform){
 				audio.Play();
 			}
@@ -125,7 +125,7 @@ public class Man : MonoBehaviour {
 			} else {
 				rigidbody.velocity = new Vector3(-1*rigSpeed,rigidbody.velocity.y,0);
 			}
-			ManAn.Play("WL");
+			manAnimator.Play("WL");
 			if(!audio.isPlaying&& touchPlatform){
 				audio.Play();
 			}
@@ -141,8 +141,8 @@ public class Man : MonoBehaviour {
 		} else {
 			rigidbody.velocity = new Vector3(0,rigidbody.velocity.y,0);
 		}
-		ManAn.Stop ();
-		ManSp.SetSprite("wr");
+		manAnimator.Stop ();
+		manSprite.SetSprite("wr");
 		audio.Stop();
 	}
 	public void StopRight()
@@ -154,8 +154,8 @@ public class Man : MonoBehaviour {
 		} else {
 			rigidbody.velocity = new Vector3(0,rigidbody.velocity.y,0);
 		}
-		ManAn.Stop ();
-		ManSp.SetSprite("c");
+		manAnimator.Stop ();
+		manSprite.SetSprite("c");
 		audio.Stop();
 	}
 	/// <summary>

@@ -15,9 +15,9 @@ public class ManControl : MonoBehaviour {
 
     private float jumpx1, jumpx2, jumpy1, jumpy2;
 
-    private Vector3 po1,po2;
+    private Vector3 touchPos1,touchPos2;
 
-    private int poCount;
+    private int touchCount;
 
 	// Use this for initialization
 	void Start () {
@@ -29,7 +29,7 @@ public class ManControl : MonoBehaviour {
         GetTouch();
 	}
     // 获得触碰项对应的位置
-    int GetPos(Vector3 pos)
+    int GetButton(Vector3 pos)
     {
         // The left and right boxes reach 0.57 each way in x and 0.49 in y. The jump box uses the
         // same sizes with x and y swapped.
@@ -67,21 +67,21 @@ public class ManControl : MonoBehaviour {
     void GetTouch()
     {
         // Only the first two touches are read. Any further touches are ignored.
-        poCount = Input.touchCount;
-        if (poCount == 1)
+        touchCount = Input.touchCount;
+        if (touchCount == 1)
         {
-            po1 = Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position);
+            touchPos1 = Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position);
             // Only Stationary fires the actions, so a finger that is moving or has just begun does
             // nothing in that frame.
             if (Input.GetTouch(0).phase == TouchPhase.Stationary)
             {
-                if (GetPos(po1) == 0)
+                if (GetButton(touchPos1) == 0)
                 {
                     Debug.Log("walkLeft");
                     Man._instance.WalkLeft();
                 }
 
-                if (GetPos(po1) == 1)
+                if (GetButton(touchPos1) == 1)
                 {
                     Debug.Log("walkRight");
                     Man._instance.WalkRight();
@@ -89,7 +89,7 @@ public class ManControl : MonoBehaviour {
 
                 // The jumping flag blocks a repeat jump only on the single-touch path. The
                 // two-touch branches below call Jump without checking it.
-                if (GetPos(po1) == 2 && !jumping)
+                if (GetButton(touchPos1) == 2 && !jumping)
                 {
                     Man._instance.Jump();
                     jumping = true;
@@ -99,57 +99,57 @@ public class ManControl : MonoBehaviour {
             // another button stops that button's action instead.
             if (Input.GetTouch(0).phase == TouchPhase.Ended)
             {
-                if (GetPos(po1) == 0)
+                if (GetButton(touchPos1) == 0)
                 {
                     Man._instance.StopLeft();
                 }
 
-                if (GetPos(po1) == 1)
+                if (GetButton(touchPos1) == 1)
                 {
                     Man._instance.StopRight();
                 }
 
-                if (GetPos(po1) == 2)
+                if (GetButton(touchPos1) == 2)
                 {
                     Man._instance.StopJump();
                 }
             }
         }
-        if (poCount > 1)
+        if (touchCount > 1)
         {
-            po1 = Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position);
-            po2 = Camera.main.ScreenToWorldPoint(Input.GetTouch(1).position);
+            touchPos1 = Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position);
+            touchPos2 = Camera.main.ScreenToWorldPoint(Input.GetTouch(1).position);
 
             if (Input.GetTouch(0).phase == TouchPhase.Stationary)
             {
-                if (GetPos(po1) == 0)
+                if (GetButton(touchPos1) == 0)
                 {
                     Man._instance.WalkLeft();
                 }
 
-                if (GetPos(po1) == 1)
+                if (GetButton(touchPos1) == 1)
                 {
                     Man._instance.WalkRight();
                 }
 
-                if (GetPos(po1) == 2)
+                if (GetButton(touchPos1) == 2)
                 {
                     Man._instance.Jump();
                 }
             }
             if (Input.GetTouch(0).phase == TouchPhase.Ended)
             {
-                if (GetPos(po1) == 0)
+                if (GetButton(touchPos1) == 0)
                 {
                     Man._instance.StopLeft();
                 }
 
-                if (GetPos(po1) == 1)
+                if (GetButton(touchPos1) == 1)
                 {
                     Man._instance.StopRight();
                 }
 
-                if (GetPos(po1) == 2)
+                if (GetButton(touchPos1) == 2)
                 {
                     Man._instance.StopJump();
                 }
@@ -157,34 +157,34 @@ public class ManControl : MonoBehaviour {
 
             if (Input.GetTouch(1).phase == TouchPhase.Stationary)
             {
-                if (GetPos(po2) == 0)
+                if (GetButton(touchPos2) == 0)
                 {
                     Man._instance.WalkLeft();
                 }
 
-                if (GetPos(po2) == 1)
+                if (GetButton(touchPos2) == 1)
                 {
                     Man._instance.WalkRight();
                 }
 
-                if (GetPos(po2) == 2)
+                if (GetButton(touchPos2) == 2)
                 {
                     Man._instance.Jump();
                 }
             }
             if (Input.GetTouch(1).phase == TouchPhase.Ended)
             {
-                if (GetPos(po2) == 0)
+                if (GetButton(touchPos2) == 0)
                 {
                     Man._instance.StopLeft();
                 }
 
-                if (GetPos(po2) == 1)
+                if (GetButton(touchPos2) == 1)
                 {
                     Man._instance.StopRight();
                 }
 
-                if (GetPos(po2) == 2)
+                if (GetButton(touchPos2) == 2)
                 {
                     Man._instance.StopJump();
                 }

@@ -24,8 +24,8 @@ public class MangeObj : MonoBehaviour {
         PrepareLevel();
         // This runs after PrepareLevel, so the GameManager calls already see endPos at this
         // level's saved position.
-        GameManager._instance.SetTw(endPos);
-        GameManager._instance.SetTir();
+        GameManager._instance.SetTwelfth(endPos);
+        GameManager._instance.SetThirteenth();
         GameManager._instance.SetFirst();
 	}
 	
@@ -40,7 +40,7 @@ public class MangeObj : MonoBehaviour {
         PrepareArrow();
         PrepareBrick();
         PrepareMoveBrick();
-        PrepareSaE();
+        PrepareStartAndEnd();
         PreparePlayer();
     }
 
@@ -84,7 +84,7 @@ public class MangeObj : MonoBehaviour {
         }
     }
 
-    void PrepareSaE()
+    void PrepareStartAndEnd()
     {
         startPos.transform.position = br.startPos;
         endPos.transform.position = br.endPos;
